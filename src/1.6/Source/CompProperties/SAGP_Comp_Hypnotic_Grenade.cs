@@ -1,0 +1,39 @@
+using UnityEngine;
+using Verse;          // RimWorld のエントリポイント用アセンブリ
+
+namespace SafetyAnimalGrenadePack {
+    public class SAGP_CompProperties_Hypnotic_Grenade : CompProperties {
+        public int maxBullets = 3;
+
+        public SAGP_CompProperties_Hypnotic_Grenade() {
+            this.compClass = typeof(SAGP_Comp_Hypnotic_Grenade);
+        }
+    }
+
+    [StaticConstructorOnStartup]
+    public class SAGP_Comp_Hypnotic_Grenade : ThingComp {
+        // CompProperties を取得
+        public SAGP_CompProperties_Hypnotic_Grenade Props {
+            get { return (SAGP_CompProperties_Hypnotic_Grenade)this.props; }
+        }
+
+        public int curBullets = 0;
+        public int maxBullets {
+            get {
+                return this.Props.maxBullets;
+            }
+        }
+
+        public override void PostSpawnSetup(bool respawningAfterLoad) {
+            base.PostSpawnSetup(respawningAfterLoad);
+            this.curBullets = this.maxBullets;
+        }
+
+        public override void PostExposeData() {
+            base.PostExposeData();
+
+            // curBullets の保存
+            Scribe_Values.Look(ref this.curBullets, "curHYBullets", this.maxBullets);
+        }
+    }
+}

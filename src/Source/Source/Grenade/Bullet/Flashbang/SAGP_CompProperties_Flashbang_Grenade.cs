@@ -1,0 +1,18 @@
+using RimWorld;
+using Verse;
+
+namespace  SafetyAnimalGrenadePack
+{
+    //子弹载体
+    public class SAGP_CompProperties_Flashbang_Grenade : CompProperties
+    {
+        public int maxBullets = 3;  //最大弹药量
+
+        //构造函数
+        public SAGP_CompProperties_Flashbang_Grenade()
+        {
+            //给定插入类型
+            compClass = typeof(SAGP_Comp_Flashbang_Grenade);
+        }
+    }
+}
