@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using RimWorld;
 using SafetyAnimalGrenadePack;
@@ -14,12 +13,7 @@ namespace SafetyAnimalGrenadePack.Example
 
         public static void Main()
         {
-            string root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "stubs", "Core")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            Host.Load(Path.Combine(root, "stubs", "Core"), Path.Combine(root, "src"), typeof(SAGP_DefOf).Assembly);
+            Host.Load(typeof(SAGP_DefOf).Assembly);
             Rand.Seed = 1;
 
             Pawn colonist = Spawn("Human", 0, 0, Faction.OfPlayer);

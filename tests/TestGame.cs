@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using RimWorld;
 using SafetyAnimalGrenadePack;
@@ -17,12 +15,7 @@ namespace SafetyAnimalGrenadePack.Tests
     {
         public static void Start()
         {
-            string root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "stubs", "Core")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            Host.Load(Path.Combine(root, "stubs", "Core"), Path.Combine(root, "src"), typeof(SAGP_DefOf).Assembly);
+            Host.Load(typeof(SAGP_DefOf).Assembly);
             Rand.Seed = 1;
         }
 

@@ -1,7 +1,6 @@
 // Stand-in for RimWorld (not the game's code): the defs and the properties that the mod's code and XML name.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Verse
 {
@@ -20,8 +19,6 @@ namespace Verse
     // Every loaded def, by its type and defName.
     public static class DefDatabase<T> where T : Def
     {
-        public static IEnumerable<T> AllDefs => DefDatabase.all.Values.OfType<T>();
-
         public static T GetNamed(string defName)
         {
             return (T)DefDatabase.Get(typeof(T), defName);

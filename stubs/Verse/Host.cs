@@ -21,11 +21,16 @@ namespace Verse
 
         private static List<Action> crossRefs;
 
-        // Loads Core, then each mod folder with its assembly: defs, patches, keyed strings, textures,
-        // DefOf fields, then the [StaticConstructorOnStartup] classes.
-        public static void Load(string coreFolder, string modFolder, Assembly modAssembly)
+        // Loads stubs/Core, then the mod's folder src/ with its assembly: defs, patches, keyed strings,
+        // textures, DefOf fields, then the [StaticConstructorOnStartup] classes.
+        public static void Load(Assembly modAssembly)
         {
-            folders = new List<string> { coreFolder, modFolder };
+            string root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "stubs", "Core")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            folders = new List<string> { Path.Combine(root, "stubs", "Core"), Path.Combine(root, "src") };
             types = typeof(Host).Assembly.GetTypes().Concat(modAssembly.GetTypes()).ToList();
             fileOf = new Dictionary<XmlNode, string>();
             crossRefs = new List<Action>();

@@ -32,11 +32,6 @@ namespace Verse
         {
             return new IntVec3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
-
-        public override string ToString()
-        {
-            return $"({x}, {y}, {z})";
-        }
     }
 
     public struct LocalTargetInfo
@@ -204,11 +199,6 @@ namespace Verse
         public string GetUniqueLoadID()
         {
             return "Thing_" + def.defName + thingIDNumber;
-        }
-
-        public override string ToString()
-        {
-            return def.defName + thingIDNumber;
         }
 
         public virtual void PostMake()
