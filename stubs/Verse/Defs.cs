@@ -25,7 +25,7 @@ namespace Verse
         }
     }
 
-    public static class DefDatabase
+    internal static class DefDatabase
     {
         internal static Dictionary<(Type, string), Def> all = new Dictionary<(Type, string), Def>();
 

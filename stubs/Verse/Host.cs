@@ -179,9 +179,9 @@ namespace Verse
         }
     }
 
-    public static class ParseHelper
+    internal static class ParseHelper
     {
-        public static object FromString(string text, Type type, string file = null)
+        internal static object FromString(string text, Type type, string file = null)
         {
             text = text.Trim();
             if (type == typeof(Type))
