@@ -66,15 +66,19 @@ namespace SafetyAnimalGrenadePack.Tests
         }
 
         [Fact]
-        public void PackSpawnedOnTheMapIsFull()
+        public void PackIsFullWhenMadeAndKeepsItsCountWhenSpawnedAgain()
         {
             TestGame.Start();
             foreach (string def in GizmoTests.AllPacks)
             {
                 Thing pack = ThingMaker.MakeThing(ThingDef.Named(def));
-                Assert.Equal(0, Bullets(pack));
+                Assert.Equal(3, Bullets(pack));
                 GenSpawn.Spawn(pack, new IntVec3(1, 0, 1), Find.CurrentMap);
                 Assert.Equal(3, Bullets(pack));
+                SetBullets(pack, 1);
+                pack.DeSpawn();
+                GenSpawn.Spawn(pack, new IntVec3(2, 0, 2), Find.CurrentMap);
+                Assert.Equal(1, Bullets(pack));
             }
         }
 
@@ -93,7 +97,9 @@ namespace SafetyAnimalGrenadePack.Tests
                 Assert.Empty(full.Elements());
                 Assert.Equal(3, Bullets(Scribe.LoadThing(full)));
                 Assert.Equal("1", partial.Element(keys[i]).Value);
-                Assert.Equal(1, Bullets(Scribe.LoadThing(partial)));
+                Thing reloaded = Scribe.LoadThing(partial);
+                reloaded.SpawnSetup(Find.CurrentMap, true);
+                Assert.Equal(1, Bullets(reloaded));
             }
             Pawn colonist = TestGame.Colonist(true);
             Pawn loaded = (Pawn)Scribe.LoadThing(Scribe.SaveThing(colonist));

@@ -246,7 +246,7 @@ namespace Verse
             return comps.OfType<T>().FirstOrDefault();
         }
 
-        // Each comp of the def: an instance of its compClass, parent set, then Initialize.
+        // Each comp of the def: an instance of its compClass, parent set, then Initialize; then each comp's PostPostMake.
         public override void PostMake()
         {
             foreach (CompProperties props in def.comps)
@@ -256,6 +256,7 @@ namespace Verse
                 comps.Add(comp);
                 comp.Initialize(props);
             }
+            comps.ForEach(comp => comp.PostPostMake());
         }
 
         public override void SpawnSetup(Map map, bool respawningAfterLoad)
@@ -284,6 +285,10 @@ namespace Verse
         public virtual void Initialize(CompProperties props)
         {
             this.props = props;
+        }
+
+        public virtual void PostPostMake()
+        {
         }
 
         public virtual void PostSpawnSetup(bool respawningAfterLoad)

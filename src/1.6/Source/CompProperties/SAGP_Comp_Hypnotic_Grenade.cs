@@ -24,8 +24,8 @@ namespace SafetyAnimalGrenadePack {
             }
         }
 
-        public override void PostSpawnSetup(bool respawningAfterLoad) {
-            base.PostSpawnSetup(respawningAfterLoad);
+        public override void PostPostMake() {
+            base.PostPostMake();
             this.curBullets = this.maxBullets;
         }
 

@@ -17,9 +17,9 @@ namespace  SafetyAnimalGrenadePack
         #endregion
 
         //设置弹药初始值
-        public override void PostSpawnSetup(bool respawningAfterLoad)
+        public override void PostPostMake()
         {
-            base.PostSpawnSetup(respawningAfterLoad);
+            base.PostPostMake();
             curBullets = maxBullets;   //将弹药量计数器设置满量值
         }
        
