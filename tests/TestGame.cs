@@ -27,7 +27,7 @@ namespace SafetyAnimalGrenadePack.Tests
             return pawn;
         }
 
-        // A player colonist at (0, 0) wearing the packs, each spawned first so that it is full.
+        // A player colonist at (0, 0) wearing the packs, each spawned on the map first.
         public static Pawn Colonist(bool drafted, params string[] packs)
         {
             Pawn pawn = Spawn("Human", 0, 0, Faction.OfPlayer);

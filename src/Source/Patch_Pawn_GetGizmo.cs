@@ -52,7 +52,7 @@ internal class Patch_Pawn_GetGizmo
 							canTargetItems = false,
 							canTargetLocations = true,
 							mapObjectTargetsMustBeAutoAttackable = false,
-							validator = (TargetInfo targ) => ((targ.Cell - __instance.Position).LengthHorizontal < (float)comp_AS.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)) ? true : false
+							validator = (TargetInfo targ) => (targ.Cell - __instance.Position).LengthHorizontal < comp_AS.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)
 						}
 					};
 					asCommand.action = delegate(LocalTargetInfo target)
@@ -62,7 +62,7 @@ internal class Patch_Pawn_GetGizmo
 						{
 							Messages.Message("SAGP_noBullets".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
-						else if (lengthHorizontal > (float)comp_AS.range)
+						else if (lengthHorizontal > comp_AS.range)
 						{
 							Messages.Message("SAGP_OutOfRange".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
@@ -109,7 +109,7 @@ internal class Patch_Pawn_GetGizmo
 							canTargetItems = false,
 							canTargetLocations = true,
 							mapObjectTargetsMustBeAutoAttackable = false,
-							validator = (TargetInfo targ) => ((targ.Cell - __instance.Position).LengthHorizontal < (float)comp_Hy.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)) ? true : false
+							validator = (TargetInfo targ) => (targ.Cell - __instance.Position).LengthHorizontal < comp_Hy.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)
 						}
 					};
 					hyCommand.action = delegate(LocalTargetInfo target)
@@ -119,7 +119,7 @@ internal class Patch_Pawn_GetGizmo
 						{
 							Messages.Message("SAGP_noBullets".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
-						else if (lengthHorizontal > (float)comp_Hy.range)
+						else if (lengthHorizontal > comp_Hy.range)
 						{
 							Messages.Message("SAGP_OutOfRange".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
@@ -166,7 +166,7 @@ internal class Patch_Pawn_GetGizmo
 							canTargetItems = false,
 							canTargetLocations = true,
 							mapObjectTargetsMustBeAutoAttackable = false,
-							validator = (TargetInfo targ) => ((targ.Cell - __instance.Position).LengthHorizontal < (float)comp_Ac.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)) ? true : false
+							validator = (TargetInfo targ) => (targ.Cell - __instance.Position).LengthHorizontal < comp_Ac.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)
 						}
 					};
 					acCommand.action = delegate(LocalTargetInfo target)
@@ -176,7 +176,7 @@ internal class Patch_Pawn_GetGizmo
 						{
 							Messages.Message("SAGP_noBullets".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
-						else if (lengthHorizontal > (float)comp_Ac.range)
+						else if (lengthHorizontal > comp_Ac.range)
 						{
 							Messages.Message("SAGP_OutOfRange".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
@@ -223,7 +223,7 @@ internal class Patch_Pawn_GetGizmo
 							canTargetItems = false,
 							canTargetLocations = true,
 							mapObjectTargetsMustBeAutoAttackable = false,
-							validator = (TargetInfo targ) => ((targ.Cell - __instance.Position).LengthHorizontal < (float)comp_Fb.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)) ? true : false
+							validator = (TargetInfo targ) => (targ.Cell - __instance.Position).LengthHorizontal < comp_Fb.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)
 						}
 					};
 					fbCommand.action = delegate(LocalTargetInfo target)
@@ -233,7 +233,7 @@ internal class Patch_Pawn_GetGizmo
 						{
 							Messages.Message("SAGP_noBullets".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
-						else if (lengthHorizontal > (float)comp_Fb.range)
+						else if (lengthHorizontal > comp_Fb.range)
 						{
 							Messages.Message("SAGP_OutOfRange".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
@@ -280,7 +280,7 @@ internal class Patch_Pawn_GetGizmo
 							canTargetItems = false,
 							canTargetLocations = true,
 							mapObjectTargetsMustBeAutoAttackable = false,
-							validator = (TargetInfo targ) => ((targ.Cell - __instance.Position).LengthHorizontal < (float)comp_TY.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)) ? true : false
+							validator = (TargetInfo targ) => (targ.Cell - __instance.Position).LengthHorizontal < comp_TY.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)
 						}
 					};
 					tyCommand.action = delegate(LocalTargetInfo target)
@@ -290,7 +290,7 @@ internal class Patch_Pawn_GetGizmo
 						{
 							Messages.Message("SAGP_noBullets".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
-						else if (lengthHorizontal > (float)comp_TY.range)
+						else if (lengthHorizontal > comp_TY.range)
 						{
 							Messages.Message("SAGP_OutOfRange".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
@@ -339,7 +339,7 @@ internal class Patch_Pawn_GetGizmo
 								canTargetItems = false,
 								canTargetLocations = true,
 								mapObjectTargetsMustBeAutoAttackable = false,
-								validator = (TargetInfo targ) => ((targ.Cell - __instance.Position).LengthHorizontal < (float)comp_Ma.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)) ? true : false
+								validator = (TargetInfo targ) => (targ.Cell - __instance.Position).LengthHorizontal < comp_Ma.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)
 							}
 						};
 						maCommand.action = delegate(LocalTargetInfo target)
@@ -349,7 +349,7 @@ internal class Patch_Pawn_GetGizmo
 							{
 								Messages.Message("SAGP_noBullets".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 							}
-							else if (lengthHorizontal > (float)comp_Ma.range)
+							else if (lengthHorizontal > comp_Ma.range)
 							{
 								Messages.Message("SAGP_OutOfRange".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 							}
@@ -397,7 +397,7 @@ internal class Patch_Pawn_GetGizmo
 							canTargetItems = false,
 							canTargetLocations = true,
 							mapObjectTargetsMustBeAutoAttackable = false,
-							validator = (TargetInfo targ) => ((targ.Cell - __instance.Position).LengthHorizontal < (float)comp_BS.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)) ? true : false
+							validator = (TargetInfo targ) => (targ.Cell - __instance.Position).LengthHorizontal < comp_BS.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)
 						}
 					};
 					bsCommand.action = delegate(LocalTargetInfo target)
@@ -407,7 +407,7 @@ internal class Patch_Pawn_GetGizmo
 						{
 							Messages.Message("SAGP_noBullets".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
-						else if (lengthHorizontal > (float)comp_BS.range)
+						else if (lengthHorizontal > comp_BS.range)
 						{
 							Messages.Message("SAGP_OutOfRange".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 						}
@@ -456,7 +456,7 @@ internal class Patch_Pawn_GetGizmo
 						canTargetItems = false,
 						canTargetLocations = true,
 						mapObjectTargetsMustBeAutoAttackable = false,
-						validator = (TargetInfo targ) => ((targ.Cell - __instance.Position).LengthHorizontal < (float)comp_Fm.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)) ? true : false
+						validator = (TargetInfo targ) => (targ.Cell - __instance.Position).LengthHorizontal < comp_Fm.range && GenSight.LineOfSight(__instance.Position, targ.Cell, __instance.Map)
 					}
 				};
 				fmCommand.action = delegate(LocalTargetInfo target)
@@ -466,7 +466,7 @@ internal class Patch_Pawn_GetGizmo
 					{
 						Messages.Message("SAGP_noBullets".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 					}
-					else if (lengthHorizontal > (float)comp_Fm.range)
+					else if (lengthHorizontal > comp_Fm.range)
 					{
 						Messages.Message("SAGP_OutOfRange".Translate(), MessageTypeDefOf.NeutralEvent, historical: false);
 					}
@@ -503,8 +503,7 @@ internal class Patch_Pawn_GetGizmo
 				Job job = JobMaker.MakeJob(SAGP_DefOf.SAGP_Jobs_RechargeGrenade, __instance);
 				__instance.jobs.TryTakeOrderedJob(job);
 			};
-			Command_Action reloadGizmo = reloadCommand;
-			list.Add(reloadGizmo);
+			list.Add(reloadCommand);
 		}
 		__result = list;
 	}

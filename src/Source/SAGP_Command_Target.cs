@@ -16,14 +16,10 @@ public class SAGP_Command_Target : Command
 	{
 		base.ProcessInput(ev);
 		SoundDefOf.Tick_Tiny.PlayOneShotOnCamera();
-
-		Targeter targeter = Find.Targeter;
-		TargetingParameters targetingParams = this.targetingParams;
-		Action<LocalTargetInfo> action = delegate(LocalTargetInfo target)
+		Find.Targeter.BeginTargeting(targetingParams, delegate(LocalTargetInfo target)
 		{
-			this.action.Invoke(target);
-		};
-		targeter.BeginTargeting(targetingParams, action);
+			action(target);
+		});
 	}
 
 	public override bool InheritInteractionsFrom(Gizmo other)

@@ -47,13 +47,13 @@ namespace SafetyAnimalGrenadePack
 
         public int maxBullets = 3;
 
-        Thing IVerbOwner.ConstantCaster => (Thing)this.pawn;
+        Thing IVerbOwner.ConstantCaster => this.pawn;
 
         ImplementOwnerTypeDef IVerbOwner.ImplementOwnerTypeDef => ImplementOwnerTypeDefOf.Weapon;
 
         public SAGP_Comp_Hypnotic()
         {
-            this.verbTracker = new VerbTracker((IVerbOwner)this);
+            this.verbTracker = new VerbTracker(this);
         }
 
         public override void Initialize(CompProperties props)
@@ -64,17 +64,17 @@ namespace SafetyAnimalGrenadePack
 
         private Verb InitVerb(VerbProperties properties, Tool tool, ManeuverDef maneuver)
         {
-            string loadID = this.CalculateUniqueLoadID((IVerbOwner)this.pawn);
+            string loadID = this.CalculateUniqueLoadID(this.pawn);
             Verb verb = (Verb)Activator.CreateInstance(properties.verbClass);
             verb.loadID = loadID;
             verb.verbProps = properties;
             verb.verbTracker = this.VerbTracker;
             verb.tool = tool;
             verb.maneuver = maneuver;
-            verb.caster = (Thing)this.pawn;
-            verb.castCompleteCallback = (Action)(() =>
+            verb.caster = this.pawn;
+            verb.castCompleteCallback = () =>
             {
-            });
+            };
             return verb;
         }
 
@@ -82,7 +82,7 @@ namespace SafetyAnimalGrenadePack
 
         string IVerbOwner.UniqueVerbOwnerID()
         {
-            return string.Concat((object)this.parent.GetUniqueLoadID(), (object)"_", (object)this.parent.AllComps.IndexOf((ThingComp)this));
+            return string.Concat(this.parent.GetUniqueLoadID(), "_", this.parent.AllComps.IndexOf(this));
         }
 
         bool IVerbOwner.VerbsStillUsableBy(Pawn p)
@@ -108,7 +108,7 @@ namespace SafetyAnimalGrenadePack
                 return;
             }
 
-            this.verbTracker = new VerbTracker((IVerbOwner)this);
+            this.verbTracker = new VerbTracker(this);
         }
 
         public bool Grenade_Fire(LocalTargetInfo target)

@@ -11,13 +11,9 @@ namespace SafetyAnimalGrenadePack
             Pawn pawn = victim as Pawn;
             if (pawn != null && !pawn.RaceProps.IsMechanoid)
             {
-                List<BodyPartDef> eyes = new List<BodyPartDef>();
-                eyes.Add(BodyPartDefOf.Eye);
-                
-                List<BodyPartRecord> allEyes = pawn.def.race.body.AllParts;
-                BodyPartRecord eye = new BodyPartRecord();
+                List<BodyPartRecord> allParts = pawn.def.race.body.AllParts;
 
-                foreach (BodyPartRecord item in allEyes)
+                foreach (BodyPartRecord item in allParts)
                 {
                     if (item.def == BodyPartDefOf.Eye && !pawn.health.hediffSet.PartIsMissing(item) && !pawn.health.hediffSet.HasHediff(HediffDef.Named("FlashInEyes"), item))
                     {

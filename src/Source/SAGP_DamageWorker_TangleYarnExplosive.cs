@@ -16,8 +16,8 @@ namespace SafetyAnimalGrenadePack
                 if(hediff != null)
                 {
                     // Already has TangleYarn, clear ticks.
-                    HediffComp_Disappears diappears = hediff.TryGetComp<HediffComp_Disappears>();
-                    diappears.ticksToDisappear = diappears.Props.disappearsAfterTicks.max;
+                    HediffComp_Disappears disappears = hediff.TryGetComp<HediffComp_Disappears>();
+                    disappears.ticksToDisappear = disappears.Props.disappearsAfterTicks.max;
                 }
                 else
                 {

@@ -4,11 +4,11 @@ namespace SafetyAnimalGrenadePack;
 
 public class Debug
 {
-	private static Debug debugMessage = new Debug();
+	private static Debug instance = new Debug();
 
 	public static Debug GetInstance()
 	{
-		return debugMessage;
+		return instance;
 	}
 
 	public void Print(string message)

@@ -78,10 +78,10 @@ namespace SafetyAnimalGrenadePack
                         {
                             com_flashbang.curBullets = com_flashbang.maxBullets;
                         }
-                        SAGP_Comp_AntiScaria_Grenade com_anstiScaria = apparel.GetComp<SAGP_Comp_AntiScaria_Grenade>();
-                        if(com_anstiScaria != null)
+                        SAGP_Comp_AntiScaria_Grenade com_antiScaria = apparel.GetComp<SAGP_Comp_AntiScaria_Grenade>();
+                        if(com_antiScaria != null)
                         {
-                            com_anstiScaria.curBullets = com_anstiScaria.maxBullets;
+                            com_antiScaria.curBullets = com_antiScaria.maxBullets;
                         }
                         SAGP_Comp_Hypnotic_Grenade com_hypnotic = apparel.GetComp<SAGP_Comp_Hypnotic_Grenade>();
                         if(com_hypnotic != null)
