@@ -51,7 +51,7 @@ namespace SafetyAnimalGrenadePack
                 return;
             }
 
-            m_debug.Print(pawn.CurJobDef.defName);
+            m_debug.Print(pawn.CurJobDef?.defName);
             if (pawn.CurJobDef != JobDefOf.Wait)
             {
                 Job job = JobMaker.MakeJob(JobDefOf.Wait, 600);

@@ -48,7 +48,7 @@ namespace SafetyAnimalGrenadePack
 
             if (pawn.needs.TryGetNeed(NeedDefOf.Rest).CurLevel < 0.01f)
             {
-                m_debug.Print(pawn.CurJobDef.defName);
+                m_debug.Print(pawn.CurJobDef?.defName);
                 if (pawn.CurJobDef != JobDefOf.LayDown)
                 {
                     pawn.ClearAllReservations(false);
